@@ -130,7 +130,7 @@ namespace 海词词典
                     {
                         tb1.Text ="汉字:"+ haiCi.Key;
                         tb2.Text = "音标:" + haiCi.Pron;
-                        tb3.Text = "翻译:" + haiCi.Def.Replace("\r\n", ",");
+                        tb3.Text = "翻译:" + haiCi.Def.Replace("\n", ",");
                         tb4.Text = "案例解析:";
                         if (!string.IsNullOrEmpty(haiCi.Sent))
                         {
