@@ -70,7 +70,7 @@ namespace 海词词典
         {
             try
             {
-                    JudueWordOrJuZi(e.Result);//解析结果
+                    JudgeWordOrJuZi(e.Result);//解析结果
             }
             catch (Exception exs)
             {
@@ -92,7 +92,7 @@ namespace 海词词典
         /// 判断单词还是句子
         /// </summary>
         /// <param name="msg"></param>
-        private void JudueWordOrJuZi(string msg)
+        private void JudgeWordOrJuZi(string msg)
         {
             XElement result = XElement.Parse(msg);//转换为XElement类型
             XElement value=null;//空类型
@@ -117,7 +117,7 @@ namespace 海词词典
                         tb4.Text = "案例解析:";
                         if (!string.IsNullOrEmpty(haiCi.Sent))
                         {
-                            BandingListData(result);
+                            BindingListData(result);
                         }
                         if (txtWordResult!=txtWordText.Text.Trim())//解决重复提交存储
                         {
@@ -134,7 +134,7 @@ namespace 海词词典
                         tb4.Text = "案例解析:";
                         if (!string.IsNullOrEmpty(haiCi.Sent))
                         {
-                            BandingListData(result);
+                            BindingListData(result);
                         }
 
                         if (txtWordResult != txtWordText.Text.Trim())//解决重复提交存储
@@ -156,7 +156,7 @@ namespace 海词词典
         /// 案例绑定
         /// </summary>
         /// <param name="xx"></param>
-        private void BandingListData(XElement xx)
+        private void BindingListData(XElement xx)
         {
           var lists =(from result in xx.Descendants("sent")
                         select new Text()
@@ -289,7 +289,7 @@ namespace 海词词典
         {
             try
             {
-                JuDgeJuZi(e.Result);
+                JudgeJuZi(e.Result);
               
             }
             catch (Exception ezx)
@@ -306,7 +306,7 @@ namespace 海词词典
         /// 判断
         /// </summary>
         /// <param name="msg"></param>
-        private void JuDgeJuZi(string msg)
+        private void JudgeJuZi(string msg)
         {
             XElement result = XElement.Parse(msg);
             XElement value = null;
