@@ -155,10 +155,10 @@ namespace 海词词典
         /// <summary>
         /// 案例绑定
         /// </summary>
-        /// <param name="xx"></param>
-        private void BindingListData(XElement xx)
+        /// <param name="xml"></param>
+        private void BindingListData(XElement xml)
         {
-          var lists =(from result in xx.Descendants("sent")
+          var lists =(from result in xml.Descendants("sent")
                         select new Text()
                         {
                             Text1 = result.Element("orig").Value.Replace("<em>","").Replace("</em>",""),
@@ -166,14 +166,14 @@ namespace 海词词典
                         }).ToList();
 
           List<Text> article = new List<Text>();//声明列表
-          Text tate = null;//声明数据
+          Text item = null;//声明数据
           for (int i = 0; i < lists.Count; i++)
           {
-              tate = new Text();
+              item = new Text();
               //添加数据
-              tate.Text1 = lists[i].Text1;
-              tate.Text2 = lists[i].Text2;
-              article.Add(tate);
+              item.Text1 = lists[i].Text1;
+              item.Text2 = lists[i].Text2;
+              article.Add(item);
           }
           lbWordList.ItemsSource = article;//数据绑定到控件上
         }
@@ -186,9 +186,9 @@ namespace 海词词典
         {
             using (IsolatedStorageFile file = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                using (StreamWriter pz = new StreamWriter(new IsolatedStorageFileStream("WordsFile.txt", FileMode.Append, file)))
+                using (StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream("WordsFile.txt", FileMode.Append, file)))
                 {
-                    pz.WriteLine(msg +"|"+ index);//写入文件的最后一行
+                    writer.WriteLine(msg +"|"+ index);//写入文件的最后一行
                 }
             }
         }
@@ -205,22 +205,22 @@ namespace 海词词典
                     lbHostWordList.ItemsSource = null;
                     return;
                 }
-                using (StreamReader pz = new StreamReader(new IsolatedStorageFileStream("WordsFile.txt", FileMode.Open, file)))
+                using (StreamReader reader = new StreamReader(new IsolatedStorageFileStream("WordsFile.txt", FileMode.Open, file)))
                 {
                     string inputResult = string.Empty;//声明变量
                     
                     List<HostWordList> list = new List<HostWordList>();//声明列表用来存储结果
-                    HostWordList haostlist = null;
-                    while (!string.IsNullOrEmpty((inputResult = pz.ReadLine())))//循环检测，知道将所有存储的结果读取完毕
+                    HostWordList hostWord = null;
+                    while (!string.IsNullOrEmpty((inputResult = reader.ReadLine())))//循环检测，知道将所有存储的结果读取完毕
                     {
                         if (inputResult==null)
                         {
                             break;
                         }
-                        haostlist = new HostWordList();
-                        haostlist.Text1 = inputResult.Split('|')[0];//数据类型
-                        haostlist.Tag = inputResult.Split('|')[1];//数据属性
-                        list.Add(haostlist);//添加列表
+                        hostWord = new HostWordList();
+                        hostWord.Text1 = inputResult.Split('|')[0];//数据类型
+                        hostWord.Tag = inputResult.Split('|')[1];//数据属性
+                        list.Add(hostWord);//添加列表
                     }
                         Deployment.Current.Dispatcher.BeginInvoke(() =>//绑定数据
                         {
@@ -364,10 +364,10 @@ namespace 海词词典
         /// <summary>
         /// 将英文句子绑定到控件上
         /// </summary>
-        /// <param name="xe"></param>
-        private void GetJuZiPutInTextBox(XElement xe)
+        /// <param name="xml"></param>
+        private void GetJuZiPutInTextBox(XElement xml)
         {
-                            txt2.Text = xe.Element("web").Element("explain").Element("value").Element("ex").Value;
+                            txt2.Text = xml.Element("web").Element("explain").Element("value").Element("ex").Value;
                           
         }
 
