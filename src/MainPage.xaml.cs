@@ -314,7 +314,7 @@ namespace 海词词典
             {
                 ErrorCode = (value = result.Element("errorCode")) != null ? value.Value : "",
                 Query = (value = result.Element("query")) != null ? value.Value : "",
-                TranSlation = (value = result.Element("translation")) != null ? value.Value : "",
+                Translation = (value = result.Element("translation")) != null ? value.Value : "",
                 Web = (value = result.Element("web")) != null ? value.Value : "",
             };
 
@@ -338,9 +338,9 @@ namespace 海词词典
 
             case "0":
                     {
-                        if (jlist.TranSlation != "")
+                        if (jlist.Translation != "")
                         {
-                            txt2.Text = jlist.TranSlation;
+                            txt2.Text = jlist.Translation;
                         }
                           else if (jlist.Web!="")
                           {

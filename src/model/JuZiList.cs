@@ -9,7 +9,7 @@ namespace 海词词典.model
 
         public string Query { get; set; }
 
-        public string TranSlation { get; set; }
+        public string Translation { get; set; }
 
         public string Web { get; set; }
 
