@@ -72,7 +72,7 @@ namespace 海词词典
             {
                     JudgeWordOrJuZi(e.Result);//解析结果
             }
-            catch (Exception exs)
+            catch (Exception)
             {
                 tb1.Text = string.Empty;
                 tb2.Text = string.Empty;
@@ -292,7 +292,7 @@ namespace 海词词典
                 JudgeJuZi(e.Result);
               
             }
-            catch (Exception ezx)
+            catch (Exception)
             {
               
                 FadingMessage.Show("翻译失败，请重新翻译", 3000);
@@ -441,7 +441,7 @@ namespace 海词词典
                 Song s = Song.FromUri("语音", new Uri(haiCi.Audio, UriKind.Absolute));
                 MediaPlayer.Play(s);
             }
-            catch (Exception exa)
+            catch (Exception)
             {
 
             }
