@@ -61,7 +61,7 @@ namespace 海词词典
                 pBar.Visibility = Visibility.Visible;//加载进度条
                 WebClient wc = new WebClient();
                 wc.DownloadStringAsync(new Uri("http://api.dict.cn/ws.php?utf8=true&q="+ inputresult, UriKind.Absolute));//请求URL
-                wc.DownloadStringCompleted += (web_DownloadStringCompleted);//请求结果
+                wc.DownloadStringCompleted += web_DownloadStringCompleted;//请求结果
             }
            
         }
@@ -211,7 +211,7 @@ namespace 海词词典
                     
                     List<HostWordList> list = new List<HostWordList>();//声明列表用来存储结果
                     HostWordList hostWord = null;
-                    while (!string.IsNullOrEmpty((inputResult = reader.ReadLine())))//循环检测，知道将所有存储的结果读取完毕
+                    while (!string.IsNullOrEmpty(inputResult = reader.ReadLine()))//循环检测，知道将所有存储的结果读取完毕
                     {
                         if (inputResult==null)
                         {
@@ -239,15 +239,15 @@ namespace 海词词典
             switch (provtSelect.SelectedIndex)
             {
                 case 0:
-                    this.ApplicationBar=(Microsoft.Phone.Shell.ApplicationBar)Resources["Bar1"];
+                    this.ApplicationBar=(ApplicationBar)Resources["Bar1"];
                     this.ApplicationBar.IsVisible = true;//恢复之前隐藏的菜单栏
                     break;
                 case 1:
-                    this.ApplicationBar = ((Microsoft.Phone.Shell.ApplicationBar)(Resources["Bar2"]));//更换新菜单栏
+                    this.ApplicationBar = (ApplicationBar)Resources["Bar2"];//更换新菜单栏
                     this.ApplicationBar.IsVisible = true;//恢复之前隐藏的菜单栏
                     break;
                 case 2:
-                    this.ApplicationBar = ((Microsoft.Phone.Shell.ApplicationBar)(Resources["Bar3"]));
+                    this.ApplicationBar = (ApplicationBar)Resources["Bar3"];
                     this.ApplicationBar.IsVisible = true;
                     ReadFile();
                     break;
@@ -277,7 +277,7 @@ namespace 海词词典
                 //执行查询
                 WebClient wc = new WebClient();
                 wc.DownloadStringAsync(new Uri("http://fanyi.youdao.com/openapi.do?keyfrom=YOUR_KEYFROM&key=YOUR_API_KEY&type=data&doctype=xml&version=1.1&q=" + inputresult, UriKind.Absolute));//请求URL
-                wc.DownloadStringCompleted += (webJuZi_DownloadStringCompleted);//请求结果
+                wc.DownloadStringCompleted += webJuZi_DownloadStringCompleted;//请求结果
             }
         }
          /// <summary>
@@ -474,7 +474,7 @@ namespace 海词词典
         /// <param name="e"></param>
         private void ApplicationBarIconButton_Click_5(object sender, EventArgs e)
         {
-           this.NavigationService.Navigate(new System.Uri("/xaml/About.xaml", UriKind.Relative));
+           this.NavigationService.Navigate(new Uri("/xaml/About.xaml", UriKind.Relative));
         }
 
 
