@@ -1,10 +1,5 @@
 using System;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
-using Microsoft.Phone.Shell;
-using System.Windows.Resources;
 
 namespace 快递搜搜
 {

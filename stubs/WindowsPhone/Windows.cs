@@ -133,11 +133,3 @@ namespace System.Net
         public static string UrlEncode(string url) { return WebUtility.UrlEncode(url); }
     }
 }
-
-// src/ 只引用的命名空间
-namespace System.Windows.Automation { class 占位 { } }
-namespace System.Windows.Ink { class 占位 { } }
-namespace System.Windows.Media.Animation { class 占位 { } }
-namespace System.Windows.Resources { class 占位 { } }
-namespace Microsoft.Phone.Notification { class 占位 { } }
-namespace Microsoft.Phone.Scheduler { class 占位 { } }
